@@ -3,6 +3,7 @@ using MySql.Data.MySqlClient;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Configuration;
 using System.Data;
 using System.Drawing;
 using System.IO;
@@ -25,6 +26,10 @@ namespace dummyReader
         /// URL-encoded comma between them.
         /// </summary>
         private const string URL = "https://roadify.io/nearby_trips.json?access_token={0}&location={1}%2C{2}";
+        /// <summary>
+        /// The RoadifyURL setting of App.config, in the same format, or URL where it is absent.
+        /// </summary>
+        private static readonly string RoadifyURL = ConfigurationManager.AppSettings["RoadifyURL"] ?? URL;
         #endregion
 
         #region PRIVATE VARIABLES
@@ -616,7 +621,7 @@ namespace dummyReader
                 // without "stops" or "routes" arrays also fails here.
                 try
                 {
-                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(string.Format(URL, accessToken, transit.latitude, transit.longitude));
+                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(string.Format(RoadifyURL, accessToken, transit.latitude, transit.longitude));
                     using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
                     using (Stream stream = response.GetResponseStream())
                     {
