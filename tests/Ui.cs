@@ -47,6 +47,8 @@ namespace dummyReader.Tests
             Thread thread = new Thread(() =>
             {
                 SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                // An exception in an event handler fails the test, instead of a dialog that no one answers.
+                Application.ThreadException += (sender, e) => uncaught = uncaught ?? e.Exception;
                 System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 100 };
                 answer.Tick += (sender, e) => AnswerMessageBoxes();
                 answer.Start();
@@ -60,27 +62,33 @@ namespace dummyReader.Tests
             return queue;
         }
 
+        private static Exception uncaught;
+
         public static void Run(Action test)
         {
             Exception error = null;
-            using (ManualResetEventSlim done = new ManualResetEventSlim())
+            ManualResetEventSlim done = new ManualResetEventSlim();
+            tests.Add(() =>
             {
-                tests.Add(() =>
+                Globals.exit = false;
+                Globals.instances.Clear();
+                Messages.Clear();
+                uncaught = null;
+                try { test(); }
+                catch (Exception ex) { error = ex; }
+                Globals.exit = true;
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                 {
-                    Globals.exit = false;
-                    Globals.instances.Clear();
-                    Messages.Clear();
-                    try { test(); }
-                    catch (Exception ex) { error = ex; }
-                    Globals.exit = true;
-                    foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
-                    {
-                        form.Close();
-                        form.Dispose();
-                    }
-                    done.Set();
-                });
-                done.Wait();
+                    form.Close();
+                    form.Dispose();
+                }
+                error = error ?? uncaught;
+                done.Set();
+            });
+            if (!done.Wait(TimeSpan.FromMinutes(2)))
+            {
+                throw new TimeoutException("The forms' thread is stuck; open: " +
+                    string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name)));
             }
             if (error != null)
             {
@@ -94,7 +102,7 @@ namespace dummyReader.Tests
             {
                 Messages.Add((string)box.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
                     .First(f => f.FieldType == typeof(string) && f.Name.Contains("text")).GetValue(box));
-                box.Controls.OfType<Button>().OrderBy(b => b.Left).First().PerformClick();
+                box.Controls.OfType<Button>().OrderBy(b => b.Left).FirstOrDefault()?.PerformClick();
             }
         }
 
