@@ -98,13 +98,25 @@ namespace StandInServer
                     ["color"] = route["color"],
                     ["colorText"] = route["colorText"],
                     ["routeType"] = route["routeType"],
-                    ["trips"] = new JArray(new JObject
-                    {
-                        ["direction" + route["direction"]] = Departures((string)route["headsign"], (int)route["headwayMinutes"], now)
-                    })
+                    ["trips"] = new JArray(Trip(route, now))
                 }))
             }));
             Reply(context, 200, new JObject { ["stops"] = stops });
+        }
+
+        /// <summary>
+        /// A route's one trip: its direction list, and the other direction's list too when the
+        /// route has a returnHeadsign.
+        /// </summary>
+        private static JObject Trip(JToken route, DateTime now)
+        {
+            int headway = (int)route["headwayMinutes"];
+            JObject trip = new JObject { ["direction" + route["direction"]] = Departures((string)route["headsign"], headway, now) };
+            if (route["returnHeadsign"] != null)
+            {
+                trip["direction" + (1 - (int)route["direction"])] = Departures((string)route["returnHeadsign"], headway, now);
+            }
+            return trip;
         }
 
         /// <summary>
