@@ -501,7 +501,11 @@ namespace dummyReader
         private void backgroundWorkerDatafeed_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // Only the last error written during the run is reported here. Earlier ones are in the
-            // error log.
+            // error log. An exception that left the worker is that last error.
+            if (e.Error != null)
+            {
+                errMsg = e.Error.Message;
+            }
             if (errMsg.Length == 0)
             {
                 errMsg = "Feed read successfully.";
@@ -534,15 +538,21 @@ namespace dummyReader
         private void backgroundWorkerDatafeed_DoWork(object sender, DoWorkEventArgs e)
         {
             DBInit();
-            // If connecting fails, the run ends here and the failure goes only to the error log.
+            // If connecting fails, the run ends here and errMsg reports the failure.
             if (!DBConnect())
             {
+                errMsg = "Could not connect to database.";
                 return;
             }
 
-            ReadFeed();
-
-            DBDisconnect();
+            try
+            {
+                ReadFeed();
+            }
+            finally
+            {
+                DBDisconnect();
+            }
         }
 
         /// <summary>
@@ -611,14 +621,15 @@ namespace dummyReader
         private void ReadFeed()
         {
             Dictionary<string, List<Route>> dataTransit = new Dictionary<string, List<Route>>();
+            HashSet<string> failedTopics = new HashSet<string>();
             foreach (Transit transit in listTransit)
             {
                 // Topics must be unique across locations. Dictionary.Add throws on a repeat, and
                 // this call is outside the per-location try, so the exception leaves ReadFeed.
                 dataTransit.Add(transit.topic, new List<Route>());
                 // A failure for one location is logged and stored in errMsg, and the loop moves on
-                // to the next location. That location keeps an empty route list. A response
-                // without "stops" or "routes" arrays also fails here.
+                // to the next location. That location keeps an empty route list and its stored
+                // items. A response without "stops" or "routes" arrays also fails here.
                 try
                 {
                     HttpWebRequest request = (HttpWebRequest)WebRequest.Create(string.Format(RoadifyURL, accessToken, transit.latitude, transit.longitude));
@@ -741,7 +752,8 @@ namespace dummyReader
                                         // The key is the stop id, a dash, then the route id. For
                                         // example, stop "1200" with route "7" gives "1200-7". It
                                         // is stored as datafeedChar, and later reads use it to
-                                        // find the same item again.
+                                        // find the same item again, so a stop and route keep only
+                                        // the first list found for them.
                                         Route add = new Route
                                         {
                                             id = id + "-" + routeID,
@@ -759,10 +771,14 @@ namespace dummyReader
                                             departureTime2 = departureTime2,
                                             departureTime3 = departureTime3
                                         };
-                                        dataTransit[transit.topic].Add(add);
+                                        if (!dataTransit[transit.topic].Exists(r => r.id == add.id))
+                                        {
+                                            dataTransit[transit.topic].Add(add);
+                                        }
                                     }
                                     // The second direction list is handled the same way. It builds
-                                    // a Route with the same id as the block above.
+                                    // a Route with the same id as the block above, kept only when
+                                    // that block or an earlier trip added none.
                                     if (tripObj["direction1"] != null)
                                     {
                                         JArray directions = (JArray)tripObj["direction1"];
@@ -814,7 +830,10 @@ namespace dummyReader
                                             departureTime2 = departureTime2,
                                             departureTime3 = departureTime3
                                         };
-                                        dataTransit[transit.topic].Add(add);
+                                        if (!dataTransit[transit.topic].Exists(r => r.id == add.id))
+                                        {
+                                            dataTransit[transit.topic].Add(add);
+                                        }
                                     }
                                 }
                             }
@@ -823,6 +842,7 @@ namespace dummyReader
                 }
                 catch (Exception ex)
                 {
+                    failedTopics.Add(transit.topic);
                     errMsg = ex.Message;
                     ErrorLog.Log(ErrorLogType.Fatal, string.Format("{0}: {1}", instanceName, ex.Message));
                 }
@@ -944,6 +964,13 @@ namespace dummyReader
                         ErrorLog.Log(ErrorLogType.Fatal, string.Format("{0}: {1}", instanceName, ex.Message));
                     }
 
+                    // The items of a location whose request failed are kept: taken out of
+                    // existingTopics, they are not deleted below.
+                    if (failedTopics.Contains(transitFeedRight.Key))
+                    {
+                        existingTopics.Remove(topicID);
+                    }
+
                     // topicID stays 0 when the insert above failed, and then this location's
                     // routes are skipped.
                     if (topicID != 0)
@@ -978,10 +1005,11 @@ namespace dummyReader
                                     if (existingTopics[topicID].TryGetValue(routeFeedRight.id, out customID))
                                     {
                                         // Only tags whose stored value differs are updated. Keys
-                                        // missing from the stored set are not added.
+                                        // missing from the stored set, or an item with no stored
+                                        // tags, get none added.
                                         foreach (DTag tag in thisTFC)
                                         {
-                                            if (existingTags[customID].ContainsKey(tag.k) && existingTags[customID][tag.k].v != tag.v)
+                                            if (existingTags.ContainsKey(customID) && existingTags[customID].ContainsKey(tag.k) && existingTags[customID][tag.k].v != tag.v)
                                             {
                                                 dbCommand.CommandText = string.Format("UPDATE custom_tag SET `value`='{0}' WHERE ID={1}",
                                                     MySqlHelper.EscapeString(tag.v), existingTags[customID][tag.k].id);
@@ -1036,8 +1064,8 @@ namespace dummyReader
                 }
 
                 // Items still in existingTopics did not appear in this read's feed for their
-                // topic, so they are deleted. A location whose request failed added no routes, so
-                // all of its existing items end up here too.
+                // topic, so they are deleted. Those of a location whose request failed were taken
+                // out above.
                 try
                 {
                     foreach (int topicID in existingTopics.Keys)
@@ -1228,8 +1256,9 @@ namespace dummyReader
             // This commits a cell still being edited so that its value is read.
             gridLocations.EndEdit();
             // The list is rebuilt from the grid. Rows with any empty or missing cell, including
-            // the grid's blank new row, are left out. Changes apply from the next read.
-            listTransit.Clear();
+            // the grid's blank new row, are left out. Changes apply from the next read: the list
+            // is a new one, so a read under way keeps enumerating the old one.
+            listTransit = new List<Transit>();
             for (int row = 0; row < gridLocations.Rows.Count; row++)
             {
                 if (gridLocations[0, row].Value != null && gridLocations[1, row].Value != null && gridLocations[2, row].Value != null)

@@ -199,6 +199,9 @@ namespace dummyReader.Tests
                 Assert.Equal(6 * 13, Db.Count("SELECT COUNT(*) FROM custom_tag"));
                 Assert.Equal("subway", Db.Scalar("SELECT TAG.`value` FROM custom_tag TAG JOIN custom C ON TAG.customID=C.ID " +
                     "WHERE C.datafeedChar='R1-4' AND TAG.`key`='routeType'"));
+                // Route 4 at Wall St gives both direction lists; its one item keeps the first.
+                Assert.Equal("Woodlawn,Woodlawn,Woodlawn", Db.Scalar("SELECT GROUP_CONCAT(TAG.`value` ORDER BY TAG.ID) FROM custom_tag TAG " +
+                    "JOIN custom C ON TAG.customID=C.ID WHERE C.datafeedChar='R1-4' AND TAG.`key` LIKE 'direction%'"));
 
                 // A later read updates the departure tags that changed, in place.
                 Db.Exec("UPDATE custom_tag SET `value`='stale' WHERE `key`='departureTime1'");
@@ -218,18 +221,35 @@ namespace dummyReader.Tests
         }
 
         [Fact]
-        public void RefusedTokenIsReportedAndLogged()
+        public void FailedReadsAreReportedAndLoggedAndKeepTheItems()
         {
             Ui.Run(() =>
             {
                 Db.Reset();
                 FormMain form = Ui.Open(Ui.TestInstance(Downtown));
+                Ui.ReadNow(form);
                 Ui.Type(form, "textBoxAccessToken", "wrong-token");
                 Ui.ReadNow(form);
                 Assert.Contains("(401) Unauthorized", Ui.Get<TextBox>(form, "textBoxStatus").Text);
                 Assert.Equal(0, Db.Count("SELECT ok FROM agent_status"));
                 Assert.Contains("(401) Unauthorized", (string)Db.Scalar("SELECT message FROM agent_status"));
                 Assert.Contains("(401) Unauthorized", File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ErrorLog.txt")));
+                Assert.Equal(3, Db.Count("SELECT COUNT(*) FROM custom"));
+
+                // A database that is down when the read starts.
+                Ui.Type(form, "textBoxAccessToken", Ui.Token);
+                Ui.Type(form, "textBoxMysqlPassword", "wrong");
+                Ui.ReadNow(form);
+                Assert.EndsWith("Could not connect to database.", Ui.Get<TextBox>(form, "textBoxStatus").Text);
+                Assert.Equal(0, Db.Count("SELECT ok FROM agent_status"));
+
+                // Two locations with one topic stop the read.
+                Ui.Type(form, "textBoxMysqlPassword", Ui.Password);
+                Ui.Get<DataGridView>(form, "gridLocations").Rows.Add("Downtown", "40.765", "-73.976");
+                Ui.Click(form, "radButtonSaveLocations");
+                Ui.ReadNow(form);
+                Assert.Contains("same key", Ui.Get<TextBox>(form, "textBoxStatus").Text);
+                Assert.Equal(0, Db.Count("SELECT ok FROM agent_status"));
             });
         }
     }
