@@ -249,14 +249,14 @@ namespace dummyReader
         /// </summary>
         private void ReadLocations(string locations)
         {
-            string[] transit_source = locations.Split('~');
-            foreach (string transit in transit_source)
+            string[] entries = locations.Split('~');
+            foreach (string entry in entries)
             {
-                string[] t = transit.Split('|');
-                if (t.Length == 3)
+                string[] parts = entry.Split('|');
+                if (parts.Length == 3)
                 {
-                    gridLocations.Rows.Add(new object[] { t[0], t[1], t[2] });
-                    listTransit.Add(new Transit(t[0], t[1], t[2]));
+                    gridLocations.Rows.Add(new object[] { parts[0], parts[1], parts[2] });
+                    listTransit.Add(new Transit(parts[0], parts[1], parts[2]));
                 }
             }
         }
@@ -933,7 +933,7 @@ namespace dummyReader
             // statement that did succeed is kept.
             using (MySqlTransaction trans = dbConn.BeginTransaction())
             {
-                foreach (KeyValuePair<string, List<Route>> transitFeedRight in dataTransit)
+                foreach (KeyValuePair<string, List<Route>> transitFeed in dataTransit)
                 {
                     int topicID = 0;
                     try
@@ -941,21 +941,21 @@ namespace dummyReader
                         // Topics are found by the location's topic name. Only a missing name
                         // inserts a new topic, which is tied to the chosen hub unless the group is
                         // Global.
-                        if (!existingTopicsTopicIDs.TryGetValue(transitFeedRight.Key, out topicID))
+                        if (!existingTopicsTopicIDs.TryGetValue(transitFeed.Key, out topicID))
                         {
                             if (!hubID.HasValue)
                             {
                                 dbCommand.CommandText = string.Format("INSERT INTO custom_topic (name, broadcastName) VALUES ('{0}', '{0}')",
-                                   MySqlHelper.EscapeString(transitFeedRight.Key));
+                                   MySqlHelper.EscapeString(transitFeed.Key));
                             }
                             else
                             {
                                 dbCommand.CommandText = string.Format("INSERT INTO custom_topic (name, broadcastName, hubID) VALUES ('{0}', '{0}', {1})",
-                                   MySqlHelper.EscapeString(transitFeedRight.Key), hubID);
+                                   MySqlHelper.EscapeString(transitFeed.Key), hubID);
                             }
                             dbCommand.ExecuteNonQuery();
                             topicID = (int)dbCommand.LastInsertedId;
-                            existingTopicsTopicIDs.Add(transitFeedRight.Key, topicID);
+                            existingTopicsTopicIDs.Add(transitFeed.Key, topicID);
                         }
                     }
                     catch (Exception ex)
@@ -966,7 +966,7 @@ namespace dummyReader
 
                     // The items of a location whose request failed are kept: taken out of
                     // existingTopics, they are not deleted below.
-                    if (failedTopics.Contains(transitFeedRight.Key))
+                    if (failedTopics.Contains(transitFeed.Key))
                     {
                         existingTopics.Remove(topicID);
                     }
@@ -975,26 +975,26 @@ namespace dummyReader
                     // routes are skipped.
                     if (topicID != 0)
                     {
-                        foreach (Route routeFeedRight in transitFeedRight.Value)
+                        foreach (Route routeFeed in transitFeed.Value)
                         {
                             try
                             {
                                 // Every item gets these thirteen tags in this order, each value
                                 // taken from the Route even when it is empty.
-                                List<DTag> thisTFC = new List<DTag>();
-                                thisTFC.Add(new DTag("zone", routeFeedRight.zone));
-                                thisTFC.Add(new DTag("stop", routeFeedRight.stop));
-                                thisTFC.Add(new DTag("routeID", routeFeedRight.routeID));
-                                thisTFC.Add(new DTag("route", routeFeedRight.route));
-                                thisTFC.Add(new DTag("routeColour", routeFeedRight.routeColour));
-                                thisTFC.Add(new DTag("routeTextColour", routeFeedRight.routeTextColour));
-                                thisTFC.Add(new DTag("routeType", routeFeedRight.routeType));
-                                thisTFC.Add(new DTag("direction1", routeFeedRight.direction1));
-                                thisTFC.Add(new DTag("departureTime1", routeFeedRight.departureTime1));
-                                thisTFC.Add(new DTag("direction2", routeFeedRight.direction2));
-                                thisTFC.Add(new DTag("departureTime2", routeFeedRight.departureTime2));
-                                thisTFC.Add(new DTag("direction3", routeFeedRight.direction3));
-                                thisTFC.Add(new DTag("departureTime3", routeFeedRight.departureTime3));
+                                List<DTag> feedTags = new List<DTag>();
+                                feedTags.Add(new DTag("zone", routeFeed.zone));
+                                feedTags.Add(new DTag("stop", routeFeed.stop));
+                                feedTags.Add(new DTag("routeID", routeFeed.routeID));
+                                feedTags.Add(new DTag("route", routeFeed.route));
+                                feedTags.Add(new DTag("routeColour", routeFeed.routeColour));
+                                feedTags.Add(new DTag("routeTextColour", routeFeed.routeTextColour));
+                                feedTags.Add(new DTag("routeType", routeFeed.routeType));
+                                feedTags.Add(new DTag("direction1", routeFeed.direction1));
+                                feedTags.Add(new DTag("departureTime1", routeFeed.departureTime1));
+                                feedTags.Add(new DTag("direction2", routeFeed.direction2));
+                                feedTags.Add(new DTag("departureTime2", routeFeed.departureTime2));
+                                feedTags.Add(new DTag("direction3", routeFeed.direction3));
+                                feedTags.Add(new DTag("departureTime3", routeFeed.departureTime3));
 
                                 // There are three paths. If the item exists, it is updated. If the
                                 // topic is known but the item is new, or the topic has no known
@@ -1002,12 +1002,12 @@ namespace dummyReader
                                 if (existingTopics.ContainsKey(topicID))
                                 {
                                     int customID = 0;
-                                    if (existingTopics[topicID].TryGetValue(routeFeedRight.id, out customID))
+                                    if (existingTopics[topicID].TryGetValue(routeFeed.id, out customID))
                                     {
                                         // Only tags whose stored value differs are updated. Keys
                                         // missing from the stored set, or an item with no stored
                                         // tags, get none added.
-                                        foreach (DTag tag in thisTFC)
+                                        foreach (DTag tag in feedTags)
                                         {
                                             if (existingTags.ContainsKey(customID) && existingTags[customID].ContainsKey(tag.k) && existingTags[customID][tag.k].v != tag.v)
                                             {
@@ -1019,17 +1019,17 @@ namespace dummyReader
                                         // Removing the matched item marks it as still current.
                                         // Whatever is left in existingTopics after this loop is
                                         // deleted below.
-                                        existingTopics[topicID].Remove(routeFeedRight.id);
+                                        existingTopics[topicID].Remove(routeFeed.id);
                                     }
                                     else
                                     {
                                         dbCommand.CommandText = string.Format("INSERT INTO custom (topicID, output, datafeedChar, sourceID) " +
                                             "VALUES({0}, 1, '{1}', {2})",
-                                            topicID, MySqlHelper.EscapeString(routeFeedRight.id), dataSourceID);
+                                            topicID, MySqlHelper.EscapeString(routeFeed.id), dataSourceID);
                                         dbCommand.ExecuteNonQuery();
                                         // The new item's ID links the tag rows inserted next.
                                         customID = (int)dbCommand.LastInsertedId;
-                                        foreach (DTag tag in thisTFC)
+                                        foreach (DTag tag in feedTags)
                                         {
                                             dbCommand.CommandText = string.Format("INSERT INTO custom_tag (customID, `key`, `value`, `type`) " +
                                                 "VALUES ({0}, '{1}', '{2}', '{3}')",
@@ -1042,10 +1042,10 @@ namespace dummyReader
                                 {
                                     dbCommand.CommandText = string.Format("INSERT INTO custom (topicID, output, datafeedChar, sourceID) " +
                                         "VALUES({0}, 1, '{1}', {2})",
-                                        topicID, MySqlHelper.EscapeString(routeFeedRight.id), dataSourceID);
+                                        topicID, MySqlHelper.EscapeString(routeFeed.id), dataSourceID);
                                     dbCommand.ExecuteNonQuery();
                                     int customID = (int)dbCommand.LastInsertedId;
-                                    foreach (DTag tag in thisTFC)
+                                    foreach (DTag tag in feedTags)
                                     {
                                         dbCommand.CommandText = string.Format("INSERT INTO custom_tag (customID, `key`, `value`, `type`) " +
                                             "VALUES ({0}, '{1}', '{2}', '{3}')",
