@@ -174,7 +174,7 @@ namespace dummyReader
 
         public Instance GetInstance()
         {
-            Instance instance = new Instance
+            return new Instance
             {
                 name = instanceName,
                 MySQLServer = MySQLServer,
@@ -188,7 +188,6 @@ namespace dummyReader
                 accessToken = accessToken,
                 locations = WriteLocations()
             };
-            return instance;
         }
 
         /// <summary>
@@ -917,8 +916,7 @@ namespace dummyReader
                             existingTags.Add(customID, new Dictionary<string, DTag>());
                         }
 
-                        DTag d = new DTag(tagID, tagKey, tagValue);
-                        existingTags[customID].Add(tagKey, d);
+                        existingTags[customID].Add(tagKey, new DTag(tagID, tagKey, tagValue));
                     }
                 }
             }
